@@ -109,6 +109,42 @@ namespace apitankmain
 
         }
 
+        public void RestoreShellDesignInput()
+        {
+            GetSavedInput();
+            Spinner mSpinner = mview.FindViewById<Spinner> ( Resource.Id.spinnerSiteClass );
+            mSpinner.SetSelection( int.Parse( sSiteClassItemPosStr ) );
+            TextView mTextView;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_Ht_data);
+            mTextView.Text = sHt;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_dT_data);
+            mTextView.Text = sDt;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_t_strakeht_Input);
+            mTextView.Text = sstrakeht;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_t_min_Data);
+            mTextView.Text = stmin;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_t_annular_Input);
+            mTextView.Text = stannular;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_CA_Input);
+            mTextView.Text = sCA;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_Gs_data);
+            mTextView.Text = sGs;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_I_data);
+            mTextView.Text = sI;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_fy_data);
+            mTextView.Text = sfy;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_fu_data);
+            mTextView.Text = sfu;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_Wr_Input);
+            mTextView.Text = sWr;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_Q_data);
+            mTextView.Text = sQ;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tv_Z_data);
+            mTextView.Text = sZ;
+            mTextView = mview.FindViewById<TextView>(Resource.Id.tvAVdata);
+            mTextView.Text = sAv;
+        }
+
         private void GetStringInput()
         {
             var prefs = PreferenceManager.GetDefaultSharedPreferences(Activity);

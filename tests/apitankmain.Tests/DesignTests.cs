@@ -1,0 +1,56 @@
+using System.IO;
+using Xunit;
+
+namespace apitankmain.Tests
+{
+    public class DesignTests
+    {
+        [Fact]
+        public void Launch_ShowsTheInputPageInSiUnitsTheAdAndTheMenu()
+        {
+            string screen = Phone.Launch().Screen();
+
+            Assert.StartsWith("API650 Tank\ntabs: [DESIGN INPUT] | REPORT\n", screen);
+            Assert.Contains("tv_Ht_label = Tank height, H, m\ntv_Ht_data = 19\n", screen);
+            Assert.Contains("tv_t_min_Label = Minimum plate thickness, mm\n", screen);
+            Assert.Contains("tv_fy_label = Yield strength, Fy, MPa\n", screen);
+            Assert.Contains("tv_Wr_label = Roof weight, Wr, kN\n", screen);
+            Assert.Contains("spinnerSiteClass = A (of A, B, C, D, E)", screen);
+            Assert.Contains("menu: Buy full version (menu_buy_full_version_yearly), Settings (menu_preferences), About (menu_about)", screen);
+            Assert.Contains("ad: test banner (smart banner) of ad unit ca-app-pub-XXXXXXXXXXXXXXXXXXXXXXXXXX/XXXXXXXXXX\n", screen);
+        }
+
+        [Fact]
+        public void ReportTab_ShowsAndSavesTheReportOfTheTypedInput()
+        {
+            var device = Phone.Launch();
+            device.Type("tv_Ht_data", "12");
+            device.Type("tv_dT_data", "30");
+            device.Pick("spinnerSiteClass", 3);
+            device.Tab(1);
+
+            string report = device.Text("designreporttextid");
+            Assert.Contains("Strake 0 = 13.63mm\r\n", report);
+            Assert.Contains("Fa = 1.18\r\n", report);
+            Assert.Contains("J = 1.778; \r\n   tank must be anchored", report);
+            Assert.Equal(report, File.ReadAllText(Path.Combine(device.FilesDir, "apitank_design_report.txt")) + "\r\n");
+
+            device.Tab(0);
+            device.Type("tv_Ht_data", "6");
+            device.Tab(1);
+            Assert.Contains("Strake 4 = 6mm\r\n\r\n  Bottom Plates", device.Text("designreporttextid"));
+        }
+
+        [Fact]
+        public void ReportTab_ShowsTheParsingErrorForAFieldThatIsNoNumber()
+        {
+            var device = Phone.Launch();
+            device.Type("tv_Gs_data", "abc");
+            device.Tab(1);
+
+            string report = device.Text("designreporttextid");
+            Assert.StartsWith("Input error: every field must hold a number.\r\nSystem.FormatException", report);
+            Assert.DoesNotContain("Strake", report);
+        }
+    }
+}
