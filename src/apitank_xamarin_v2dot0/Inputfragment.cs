@@ -234,9 +234,9 @@ namespace apitankmain
                     mtmin = new MyDouble(double.Parse(stmin), Unit.@in);
                     mtannular = new MyDouble(double.Parse(stannular), Unit.@in);
                     mCA = new MyDouble(double.Parse(sCA), Unit.@in);
-                    mfy = new MyDouble(double.Parse(sfy), Unit.MPa);
-                    mfu = new MyDouble(double.Parse(sfu), Unit.MPa);
-                    mWr = new MyDouble(double.Parse(sWr), Unit.kN);
+                    mfy = new MyDouble(double.Parse(sfy), Unit.ksi);
+                    mfu = new MyDouble(double.Parse(sfu), Unit.ksi);
+                    mWr = new MyDouble(double.Parse(sWr), Unit.kip);
                     return (null);
 
                 }
