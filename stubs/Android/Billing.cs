@@ -15,7 +15,6 @@ namespace Xamarin.InAppBilling
     public static class ItemType
     {
         public const string Product = "inapp";
-        public const string Subscription = "subs";
     }
 
     public enum InAppBillingErrorType
@@ -26,7 +25,6 @@ namespace Xamarin.InAppBilling
     public class Product
     {
         public string ProductId { get; set; }
-        public string Type { get; set; }
 
         public override string ToString()
         {
@@ -80,7 +78,7 @@ namespace Xamarin.InAppBilling
 
     public class InAppBillingHandler
     {
-        public const int PurchaseRequestCode = 1001;
+        const int PurchaseRequestCode = 1001;
         readonly Activity mActivity;
 
         internal InAppBillingHandler(Activity activity)
@@ -97,7 +95,7 @@ namespace Xamarin.InAppBilling
 
         public Task<IList<Product>> QueryInventoryAsync(IList<string> skuList, string itemType)
         {
-            return Task.FromResult<IList<Product>>(skuList.Select(id => new Product { ProductId = id, Type = itemType }).ToList());
+            return Task.FromResult<IList<Product>>(skuList.Select(id => new Product { ProductId = id }).ToList());
         }
 
         public IList<Purchase> GetPurchases(string itemType)

@@ -56,10 +56,7 @@ namespace Android.Content
     public class Intent
     {
         public const string ActionSend = "android.intent.action.SEND";
-        public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ExtraStream = "android.intent.extra.STREAM";
-        public const string ExtraIntent = "android.intent.extra.INTENT";
-        public const string ExtraTitle = "android.intent.extra.TITLE";
 
         public Intent()
         {
@@ -67,34 +64,34 @@ namespace Android.Content
 
         public Intent(string action)
         {
-            Action = action;
+            mAction = action;
         }
 
-        public string Action { get; private set; }
-        public string Type { get; private set; }
-        public ActivityFlags Flags { get; private set; }
+        string mAction, mType;
+        ActivityFlags mFlags;
+
         public Bundle Extras { get; private set; }
 
         public static Intent CreateChooser(Intent target, string title)
         {
-            return new Intent(ActionChooser).Put(ExtraIntent, target).Put(ExtraTitle, title);
+            return new Intent("android.intent.action.CHOOSER").Put("android.intent.extra.INTENT", target).Put("android.intent.extra.TITLE", title);
         }
 
         public Intent SetAction(string action)
         {
-            Action = action;
+            mAction = action;
             return this;
         }
 
         public Intent SetType(string type)
         {
-            Type = type;
+            mType = type;
             return this;
         }
 
         public Intent AddFlags(ActivityFlags flags)
         {
-            Flags |= flags;
+            mFlags |= flags;
             return this;
         }
 
@@ -112,18 +109,12 @@ namespace Android.Content
 
         public override string ToString()
         {
-            return "Intent { act=" + Action + (Type == null ? "" : " typ=" + Type) + (Flags == 0 ? "" : " flg=" + Flags) + (Extras == null ? "" : " " + Extras) + " }";
+            return "Intent { act=" + mAction + (mType == null ? "" : " typ=" + mType) + (mFlags == 0 ? "" : " flg=" + mFlags) + (Extras == null ? "" : " " + Extras) + " }";
         }
     }
 
     public class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which)
-        {
-            Which = which;
-        }
-
-        public int Which { get; }
     }
 
     public interface ISharedPreferences
@@ -207,7 +198,6 @@ namespace Android.Content.PM
 
     public class PackageInfo
     {
-        public string PackageName { get; internal set; }
     }
 
     public class PackageManager
@@ -225,7 +215,7 @@ namespace Android.Content.PM
             {
                 throw new NameNotFoundException(packageName);
             }
-            return new PackageInfo { PackageName = packageName };
+            return new PackageInfo();
         }
 
         public class NameNotFoundException : Exception

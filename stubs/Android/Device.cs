@@ -38,12 +38,12 @@ namespace Android.Host
         public HashSet<string> Packages { get; } = new HashSet<string> { "com.android.vending" };
         public List<Purchase> Purchases { get; } = new List<Purchase>();
         public bool AcceptNextPayment { get; set; }
-        public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics { Density = 3, WidthPixels = 1080, HeightPixels = 1920 };
+        internal Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics { Density = 3, WidthPixels = 1080, HeightPixels = 1920 };
 
         // what popped up: toasts, dialogs, started activities, Google Play's answers
         public List<string> Shown { get; } = new List<string>();
 
-        public Activity Activity { get; private set; }
+        internal Activity Activity { get; private set; }
 
         FragmentManager Fragments
         {
@@ -219,7 +219,7 @@ namespace Android.Host
         {
             var dialog = Dialog ?? throw new ArgumentException("no dialog is open");
             Dialog = null;
-            dialog.OnButton?.Invoke(dialog, new DialogClickEventArgs(-1));
+            dialog.OnButton?.Invoke(dialog, new DialogClickEventArgs());
         }
 
         public void Back()

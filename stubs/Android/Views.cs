@@ -17,7 +17,7 @@ namespace Android.Views
         }
 
         internal Context Context { get; }
-        public int Id { get; set; }
+        internal int Id { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; } = new ViewGroup.LayoutParams();
 
         public object WindowToken
@@ -114,8 +114,6 @@ namespace Android.Views.InputMethods
 {
     public enum HideSoftInputFlags
     {
-        None = 0,
-        ImplicitOnly = 1,
         NotAlways = 2
     }
 
@@ -173,7 +171,7 @@ namespace Android.Widget
 
     public abstract class BaseAdapter
     {
-        public abstract int Count { get; }
+        internal abstract int Count { get; }
 
         internal abstract string ItemText(int position);
     }
@@ -187,7 +185,7 @@ namespace Android.Widget
             mObjects = objects;
         }
 
-        public override int Count
+        internal override int Count
         {
             get { return mObjects.Count; }
         }
@@ -222,7 +220,7 @@ namespace Android.Support.V7.Widget
         {
         }
 
-        public string Title { get; set; }
+        internal string Title { get; set; }
     }
 }
 
@@ -246,7 +244,7 @@ namespace Android.Support.V4.View
             }
         }
 
-        public int CurrentItem { get; set; }
+        internal int CurrentItem { get; set; }
     }
 }
 
