@@ -1,6 +1,5 @@
 // Stand-in for Google Mobile Ads (Android.Gms.Ads): the banner is a view that shows a test banner
 // naming its ad unit once an ad is loaded. No network.
-using System.Collections.Generic;
 using Android.Content;
 
 namespace Android.Gms.Ads
@@ -26,15 +25,13 @@ namespace Android.Gms.Ads
     {
         public const string DeviceIdEmulator = "emulator";
 
-        internal readonly List<string> TestDevices = new List<string>();
-
         public class Builder
         {
             readonly AdRequest mRequest = new AdRequest();
 
+            // a test ad is all this stand-in shows, on any device
             public Builder AddTestDevice(string deviceId)
             {
-                mRequest.TestDevices.Add(deviceId);
                 return this;
             }
 

@@ -79,7 +79,7 @@ namespace Android
             var values = XDocument.Load(Path.Combine(Folder, "Resources", "values", "strings.xml")).Root;
             foreach (var s in values.Elements("string"))
             {
-                mStrings[(string)s.Attribute("name")] = s.Value.Replace("\\n", "\n").Replace("\\'", "'").Replace("\\\"", "\"");
+                mStrings[(string)s.Attribute("name")] = s.Value;
             }
             foreach (var a in values.Elements("string-array"))
             {
