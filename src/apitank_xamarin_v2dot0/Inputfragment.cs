@@ -5,6 +5,7 @@ using Android.OS;
 using Android.Widget;
 using Android.Support.V7.Preferences;
 using Android.Content;
+using System.Globalization;
 
 namespace apitankmain
 {
@@ -188,11 +189,11 @@ namespace apitankmain
             //test if valid numbers and bail if they are not with exception
             try
             {
-                mQ= double.Parse(sQ);
-                mZ = double.Parse(sZ);
-                mAv = double.Parse(sAv);
-                mGs = double.Parse(sGs);
-                mI= double.Parse(sI);
+                mQ= double.Parse(sQ, CultureInfo.InvariantCulture);
+                mZ = double.Parse(sZ, CultureInfo.InvariantCulture);
+                mAv = double.Parse(sAv, CultureInfo.InvariantCulture);
+                mGs = double.Parse(sGs, CultureInfo.InvariantCulture);
+                mI= double.Parse(sI, CultureInfo.InvariantCulture);
             }
             catch (Exception e) when( (e is FormatException) || (e is ArgumentNullException))
             {
@@ -205,15 +206,15 @@ namespace apitankmain
 
                 try
                 {
-                    mHt = new MyDouble(double.Parse(sHt), Unit.m);
-                    mDt = new MyDouble(double.Parse(sDt), Unit.m);
-                    mstrakeht = new MyDouble(double.Parse(sstrakeht), Unit.m);
-                    mtmin = new MyDouble(double.Parse(stmin), Unit.mm);
-                    mtannular = new MyDouble(double.Parse(stannular), Unit.mm);
-                    mCA = new MyDouble(double.Parse(sCA), Unit.mm);
-                    mfy = new MyDouble(double.Parse(sfy), Unit.MPa);
-                    mfu = new MyDouble(double.Parse(sfu), Unit.MPa);
-                    mWr = new MyDouble(double.Parse(sWr), Unit.kN);
+                    mHt = new MyDouble(double.Parse(sHt, CultureInfo.InvariantCulture), Unit.m);
+                    mDt = new MyDouble(double.Parse(sDt, CultureInfo.InvariantCulture), Unit.m);
+                    mstrakeht = new MyDouble(double.Parse(sstrakeht, CultureInfo.InvariantCulture), Unit.m);
+                    mtmin = new MyDouble(double.Parse(stmin, CultureInfo.InvariantCulture), Unit.mm);
+                    mtannular = new MyDouble(double.Parse(stannular, CultureInfo.InvariantCulture), Unit.mm);
+                    mCA = new MyDouble(double.Parse(sCA, CultureInfo.InvariantCulture), Unit.mm);
+                    mfy = new MyDouble(double.Parse(sfy, CultureInfo.InvariantCulture), Unit.MPa);
+                    mfu = new MyDouble(double.Parse(sfu, CultureInfo.InvariantCulture), Unit.MPa);
+                    mWr = new MyDouble(double.Parse(sWr, CultureInfo.InvariantCulture), Unit.kN);
                     return (null);
 
                 }
@@ -228,15 +229,15 @@ namespace apitankmain
                 mUnitType = UnitType.Imperial;
                 try
                 {
-                    mHt = new MyDouble(double.Parse(sHt), Unit.ft);
-                    mDt = new MyDouble(double.Parse(sDt), Unit.ft);
-                    mstrakeht = new MyDouble(double.Parse(sstrakeht), Unit.ft);
-                    mtmin = new MyDouble(double.Parse(stmin), Unit.@in);
-                    mtannular = new MyDouble(double.Parse(stannular), Unit.@in);
-                    mCA = new MyDouble(double.Parse(sCA), Unit.@in);
-                    mfy = new MyDouble(double.Parse(sfy), Unit.ksi);
-                    mfu = new MyDouble(double.Parse(sfu), Unit.ksi);
-                    mWr = new MyDouble(double.Parse(sWr), Unit.kip);
+                    mHt = new MyDouble(double.Parse(sHt, CultureInfo.InvariantCulture), Unit.ft);
+                    mDt = new MyDouble(double.Parse(sDt, CultureInfo.InvariantCulture), Unit.ft);
+                    mstrakeht = new MyDouble(double.Parse(sstrakeht, CultureInfo.InvariantCulture), Unit.ft);
+                    mtmin = new MyDouble(double.Parse(stmin, CultureInfo.InvariantCulture), Unit.@in);
+                    mtannular = new MyDouble(double.Parse(stannular, CultureInfo.InvariantCulture), Unit.@in);
+                    mCA = new MyDouble(double.Parse(sCA, CultureInfo.InvariantCulture), Unit.@in);
+                    mfy = new MyDouble(double.Parse(sfy, CultureInfo.InvariantCulture), Unit.ksi);
+                    mfu = new MyDouble(double.Parse(sfu, CultureInfo.InvariantCulture), Unit.ksi);
+                    mWr = new MyDouble(double.Parse(sWr, CultureInfo.InvariantCulture), Unit.kip);
                     return (null);
 
                 }

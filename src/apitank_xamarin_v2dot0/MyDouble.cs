@@ -151,7 +151,7 @@ namespace apitankmain
                 case Unit.kN:
                     return (this.v / 1000.0);
                 case Unit.lbf:
-                    return (this.v / 4.448e3);
+                    return (this.v / 4.448);
                 case Unit.kip:
                     return (this.v / 4.448e3);
                 case Unit.Nm:
@@ -171,7 +171,7 @@ namespace apitankmain
                 case Unit.in2:
                     return (this.v / Math.Pow(25.4, 2.0));
                 case Unit.kPa_per_mm:
-                    return (this.v * 1.0 / 1000.0);
+                    return (this.v * 1000.0);
                 case Unit.ksf_per_in:
                     return (this.v) * (530.4900295220133);
                 case Unit.N_per_m:

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace apitankmain.Tests
@@ -31,14 +33,39 @@ namespace apitankmain.Tests
 
             string report = device.Text("designreporttextid");
             Assert.Contains("Strake 0 = 13.63mm\r\n", report);
-            Assert.Contains("Fa = 1.18\r\n", report);
-            Assert.Contains("J = 1.778; \r\n   tank must be anchored", report);
+            Assert.Contains("Fa = 1.18\r\nAcceleration based site coef, Fv = 1.6\r\n", report);
+            Assert.Contains("J = 1.799; \r\n   tank must be anchored", report);
             Assert.Equal(report, File.ReadAllText(Path.Combine(device.FilesDir, "apitank_design_report.txt")) + "\r\n");
 
             device.Tab(0);
             device.Type("tv_Ht_data", "6");
             device.Tab(1);
             Assert.Contains("Strake 4 = 6mm\r\n\r\n  Bottom Plates", device.Text("designreporttextid"));
+        }
+
+        static string DefaultReport(CultureInfo phoneCulture)
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = phoneCulture;
+            try
+            {
+                var device = Phone.Launch();
+                device.Tab(1);
+                return device.Text("designreporttextid");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void ReportTab_ReadsTheInputWithADotOnAPhoneThatWritesADecimalComma()
+        {
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            Assert.Equal(DefaultReport(CultureInfo.InvariantCulture), Regex.Replace(DefaultReport(comma), @"(\d),(\d)", "$1.$2"));
         }
 
         [Fact]

@@ -9,12 +9,23 @@ namespace apitankmain.Tests
             return new API650Tank(Ht, Dt, 1.2, 6, 0, 1.3, 1.25, 250, 410, 0, 1, siteClass, Z, 0, UnitType.SI, 6);
         }
 
+        // the seismic fields of a self-anchored tank are those of Rwi 3.5, also when thicker strakes end the need of anchors
         [Theory]
-        [InlineData(12, 30, 3, 0.32, "J = 1.778; \r\n   tank must be anchored")]
-        [InlineData(10, 30, 1, 0.1, "J = 0.343; \r\n   tank is self anchored")]
-        public void DesignReport_TellsWhetherTheTankMustBeAnchored(double Ht, double Dt, int siteClass, double Z, string anchorage)
+        [InlineData(12, 30, 3, 0.32, "Rwi = 4\r\n", "J = 1.799; \r\n   tank must be anchored")]
+        [InlineData(10, 30, 1, 0.1, "Rwi = 3.5\r\n", "J = 0.345; \r\n   tank is self anchored")]
+        [InlineData(5, 3, 0, 0.1, "Rwi = 3.5\r\n", "J = 1.324; \r\n   tank is self anchored")]
+        public void DesignReport_TellsWhetherTheTankMustBeAnchored(double Ht, double Dt, int siteClass, double Z, string rwi, string anchorage)
         {
-            Assert.Contains(anchorage, Tank(Ht, Dt, siteClass, Z).DesignReport);
+            string report = Tank(Ht, Dt, siteClass, Z).DesignReport;
+            Assert.Contains(rwi, report);
+            Assert.Contains(anchorage, report);
+        }
+
+        [Fact]
+        public void DesignReport_SizesTheAnnulusByTheProductStressOnTheCorrodedShell()
+        {
+            var tank = new API650Tank(20, 60, 1.2, 6, 3, 1.3, 1.25, 345, 485, 0, 1, 0, 0.32, 0, UnitType.SI, 6);
+            Assert.Contains("Bottom annulus, nominal thickness = 14mm\r\n", tank.DesignReport);
         }
 
         [Theory]
@@ -41,6 +52,14 @@ namespace apitankmain.Tests
         public void MyDouble_ConvertsToTheUnitsOfTheImperialReport(double value, Unit from, Unit to, string shown)
         {
             Assert.Equal(shown, new MyDouble(value, from).toUnit(to).ToString());
+        }
+
+        [Theory]
+        [InlineData(4448, Unit.N, Unit.lbf, 1000)]
+        [InlineData(2, Unit.kPa_per_mm, Unit.kPa_per_mm, 2)]
+        public void MyDouble_GivesTheValueInTheAskedUnit(double value, Unit from, Unit to, double expected)
+        {
+            Assert.Equal(expected, new MyDouble(value, from).dblUnit(to), 2);
         }
     }
 }

@@ -25,8 +25,8 @@ namespace apitankmain
         {
             get {
                 double tsn = mts_nom[0] - mCA;
-                double t1 = 4.9 * mDt * (mHt - 0.3) / tsn;
-                double t2 = 4.9 * mDt * (mHt - 0.3) / (mts_nom[0]) * mGs;
+                double t1 = 4.9 * mDt * (mHt - 0.3) / tsn * mGs;
+                double t2 = 4.9 * mDt * (mHt - 0.3) / (mts_nom[0]);
 
                 var t3 = Math.Max(t1, t2);
 
@@ -127,7 +127,7 @@ namespace apitankmain
                 {
                     tsFinal = Math.Max(mtmin, mts_nom[i]);
                     ws = ws + Math.PI * mDt * mstrake[i] * tsFinal / 1000 * wsteel;
-                    sum_wixbari = sum_wixbari + xbar_i[i] * Math.PI * mDt * mstrake[i] * mts_nom[i] /1000 * wsteel;
+                    sum_wixbari = sum_wixbari + xbar_i[i] * Math.PI * mDt * mstrake[i] * tsFinal /1000 * wsteel;
 
                 }
                 return sum_wixbari / ws;
@@ -170,7 +170,7 @@ namespace apitankmain
             mS1 = 1.25 * Zval;
 
             mFa = GetFa(mSs);
-            mFv = GetFv(mSs);
+            mFv = GetFv(mS1);
             mSo = Zval;
             mSds = mQ * mFa * mSs;
             mSd1 = mQ * mFv * mS1;
@@ -390,7 +390,8 @@ namespace apitankmain
                 return tMrwVrwArray2;
             } else
             {
-                
+                GetMrwVrw_tmp(3.5);
+                mIsSelfAnchored = true;
                 mJ = j_tmp_a;
                 return tMrwVrwArray;
             }
