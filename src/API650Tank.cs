@@ -25,36 +25,36 @@ namespace apitankmain
         {
             get {
                 double tsn = mts_nom[0] - mCA;
-                double t1 = 4.9 * mDt * (mHt - 0.3) / tsn * mGs;
-                double t2 = 4.9 * mDt * (mHt - 0.3) / (mts_nom[0]);
+                double productStress = 4.9 * mDt * (mHt - 0.3) / tsn * mGs;
+                double hydrotestStress = 4.9 * mDt * (mHt - 0.3) / (mts_nom[0]);
 
-                var t3 = Math.Max(t1, t2);
+                var maxStress = Math.Max(productStress, hydrotestStress);
 
               
 
                 double tP;
-                int ca;
+                int thicknessRow;
 
                  
                 if (tsn > 40)
-                    ca = 4;
+                    thicknessRow = 4;
                 else if (tsn > 32)
-                    ca = 3;
+                    thicknessRow = 3;
                 else if (tsn > 25)
-                    ca = 2;
+                    thicknessRow = 2;
                 else if (tsn > 19)
-                    ca = 1;
+                    thicknessRow = 1;
                 else
-                    ca = 0;
+                    thicknessRow = 0;
 
-                if (t3 > 220)
-                    tP = Ar352[ca, 3];
-                else if (t3 > 210)
-                    tP = Ar352[ca, 2];
-                else if (t3 > 190)
-                    tP = Ar352[ca, 1];
+                if (maxStress > 220)
+                    tP = mAnnularPlateThicknesses[thicknessRow, 3];
+                else if (maxStress > 210)
+                    tP = mAnnularPlateThicknesses[thicknessRow, 2];
+                else if (maxStress > 190)
+                    tP = mAnnularPlateThicknesses[thicknessRow, 1];
                 else
-                    tP = Ar352[ca, 0];
+                    tP = mAnnularPlateThicknesses[thicknessRow, 0];
 
                 return new MyDouble(Math.Min(Math.Max(_tannular_input_nom,(tP + mCA)), mts_nom[0]),Unit.mm);
             } 
@@ -219,7 +219,7 @@ namespace apitankmain
         }
 
 
-        double[,] Ar352 = new double[,] {
+        double[,] mAnnularPlateThicknesses = new double[,] {
                             { 6.0, 6.0, 7.0, 9.0 },
                             { 6.0, 7.0, 10.0, 11.0 },
                             { 6.0, 9.0, 12.0, 14.0 },
@@ -264,7 +264,7 @@ namespace apitankmain
             return Fa;
         }
 
-        public double GetFv(double tSs)
+        public double GetFv(double tS1)
         {
 
             double[] Xa = new double[] { 0.1, 0.2, 0.3, 0.4, 0.5 };
@@ -272,11 +272,11 @@ namespace apitankmain
             double[] Yd = new double[] { 2.4, 2.0, 1.8, 1.6, 1.5 };
             double[] Ye = new double[] { 3.5, 3.2, 2.8, 2.4, 2.4 };
             double Fv = 0;
-            double tSs_new = tSs;
-            if (tSs_new < 0.1)
-                tSs_new = 0.1;
-            else if (tSs_new > 0.5)
-                tSs_new = 0.5;
+            double tS1_new = tS1;
+            if (tS1_new < 0.1)
+                tS1_new = 0.1;
+            else if (tS1_new > 0.5)
+                tS1_new = 0.5;
             switch (mSiteClassItemPos)
             {
                 case 0:
@@ -286,20 +286,20 @@ namespace apitankmain
                     Fv = 1;
                     break;
                 case 2:
-                    Fv = linterp(Xa, Yc, tSs_new);
+                    Fv = linterp(Xa, Yc, tS1_new);
                     break;
                 case 3:
-                    Fv = linterp(Xa, Yd, tSs_new);
+                    Fv = linterp(Xa, Yd, tS1_new);
                     break;
                 case 4:
-                    Fv = linterp(Xa, Ye, tSs_new); 
+                    Fv = linterp(Xa, Ye, tS1_new); 
                     break;
             }
 
             return Fv;
         }
 
-        double[] GetMrwVrw_tmp(double Rwi)
+        double[] GetMrwVrwForRwi(double Rwi)
         {
             mRwi = Rwi;
             // get Wi
@@ -376,24 +376,24 @@ namespace apitankmain
         }
         double[] GetMrwVrw()
         {
-            var tMrwVrwArray = GetMrwVrw_tmp(3.5);
-            var tMrwVrwArray2 = GetMrwVrw_tmp(4.0);
+            var tMrwVrwSelfAnchored = GetMrwVrwForRwi(3.5);
+            var tMrwVrwAnchored = GetMrwVrwForRwi(4.0);
             var D = mDt;
             double ws = ((mWs + mWr) / (Math.PI * D) * (1 - mAv * 0.4));
-            double j_tmp_a = tMrwVrwArray[0] / (Math.Pow(D, 2) * (ws + mWa) );
-            double j_tmp_b = tMrwVrwArray2[0] / (Math.Pow(D, 2) * (ws + mWa) );
+            double jSelfAnchored = tMrwVrwSelfAnchored[0] / (Math.Pow(D, 2) * (ws + mWa) );
+            double jAnchored = tMrwVrwAnchored[0] / (Math.Pow(D, 2) * (ws + mWa) );
 
-            if (j_tmp_a > 1.54)
+            if (jSelfAnchored > 1.54)
             {
                 mIsSelfAnchored = false;
-                mJ = j_tmp_b;
-                return tMrwVrwArray2;
+                mJ = jAnchored;
+                return tMrwVrwAnchored;
             } else
             {
-                GetMrwVrw_tmp(3.5);
+                GetMrwVrwForRwi(3.5);
                 mIsSelfAnchored = true;
-                mJ = j_tmp_a;
-                return tMrwVrwArray;
+                mJ = jSelfAnchored;
+                return tMrwVrwSelfAnchored;
             }
 
         }
@@ -415,33 +415,33 @@ namespace apitankmain
             var tAv = mAv;
             var tWa = mWa;
 
-            var tmp_180816 = ((tWs + tWr) / (Math.PI * tD));
+            var tWt = ((tWs + tWr) / (Math.PI * tD));
 
-            var tVsEqn = tmp_180816 * (1 + 0.4 * tAv) + 1.273 * tMrw / Math.Pow(tD, 2);
+            var tVsEqn = tWt * (1 + 0.4 * tAv) + 1.273 * tMrw / Math.Pow(tD, 2);
 
             var tts = mts_nom[0] - mCA;
-            double Fc;
+            double fa;
 
             if (J < 0.785 || J > 1.54)
             {
 
 
-                Fc = tVsEqn / (1000 * tts);
+                fa = tVsEqn / (1000 * tts);
 
             }
             else
             {
-                Fc = (((tmp_180816 * (1 + 0.4 * mAv) + tWa) / (0.607 - 0.18667 * Math.Pow(J, 2.3)) - tWa) / (1000 * tts));
+                fa = (((tWt * (1 + 0.4 * mAv) + tWa) / (0.607 - 0.18667 * Math.Pow(J, 2.3)) - tWa) / (1000 * tts));
             }
-            double Fjl;
+            double Fc;
             if (mGs * mHt * Math.Pow(tD, 2) / Math.Pow(tts, 2) < 44)
             {
-                Fjl = Math.Min(0.5 * mfy, (83 / 2.5) * tts / tD + 7.5 * Math.Sqrt(mGs * mHt));
+                Fc = Math.Min(0.5 * mfy, (83 / 2.5) * tts / tD + 7.5 * Math.Sqrt(mGs * mHt));
             } else
             {
-                Fjl = 83 * tts / tD;
+                Fc = 83 * tts / tD;
             }
-            return new double[] { Fc, Fjl };
+            return new double[] { fa, Fc };
         }
 
         public string DesignReport
@@ -499,57 +499,57 @@ namespace apitankmain
                 for (int k = 0; k < mnlayers; k++)
                     t_shell_nom.Add(new MyDouble(Math.Max(mtmin, mts_nom[k]), Unit.mm));
 
-                string strTX, strTY, strTXc, strTXs, strTXx, strTXy, strTXz, strTX2, strTX3, strTX4, strTX5, strTX6, strTX7, strTX8;
+                string strWa, strWp, strWi, strWc, strWs, strXi, strXc, strMrw, strfa, strFc, strLannulus, strTbottom, strTannulus;
 
                 if (mUnitType == UnitType.SI)
                 {
-                    strTX = wa.toUnit(Unit.kN_per_m).ToString();
-                    strTY = wp.toUnit(Unit.kN).ToString();
-                    strTXc = wi.toUnit(Unit.kN).ToString();
-                    strTXs = wc.toUnit(Unit.kN).ToString();
-                    strTXx = ws.toUnit(Unit.kN).ToString();
-                    strTXy = xi.toUnit(Unit.m).ToString();
-                    strTXz = xc.toUnit(Unit.m).ToString();
-                    strTX2 = mrw.toUnit(Unit.kNm).ToString();
-                    strTX3 = fa.ToString();
-                    strTX4 = fc.ToString();
+                    strWa = wa.toUnit(Unit.kN_per_m).ToString();
+                    strWp = wp.toUnit(Unit.kN).ToString();
+                    strWi = wi.toUnit(Unit.kN).ToString();
+                    strWc = wc.toUnit(Unit.kN).ToString();
+                    strWs = ws.toUnit(Unit.kN).ToString();
+                    strXi = xi.toUnit(Unit.m).ToString();
+                    strXc = xc.toUnit(Unit.m).ToString();
+                    strMrw = mrw.toUnit(Unit.kNm).ToString();
+                    strfa = fa.ToString();
+                    strFc = fc.ToString();
                     
                     
                     for (int i = 0; i < mnlayers; i++)
                         strOut += "  Strake " + i.ToString() + " = " + t_shell_nom[i].ToString() + "\r\n";
 
-                    strTX5 = mLannulus.ToString();
-                    strTX6 = t_bott_nom.ToString();
-                    strTX7 = t_ann_nom.ToString();
+                    strLannulus = mLannulus.ToString();
+                    strTbottom = t_bott_nom.ToString();
+                    strTannulus = t_ann_nom.ToString();
                 } else
                 {
-                    strTX = wa.toUnit(Unit.lbf_per_ft).ToString();
-                    strTY = wp.toUnit(Unit.kip).ToString();
-                    strTXc = wi.toUnit(Unit.kip).ToString();
-                    strTXs = wc.toUnit(Unit.kip).ToString();
-                    strTXx = ws.toUnit(Unit.kip).ToString();
-                    strTXy = xi.toUnit(Unit.ft).ToString();
-                    strTXz = xc.toUnit(Unit.ft).ToString();
-                    strTX2 = mrw.toUnit(Unit.kipft).ToString();
-                    strTX3 = fa.toUnit(Unit.ksi).ToString();
-                    strTX4 = fc.toUnit(Unit.ksi).ToString();
+                    strWa = wa.toUnit(Unit.lbf_per_ft).ToString();
+                    strWp = wp.toUnit(Unit.kip).ToString();
+                    strWi = wi.toUnit(Unit.kip).ToString();
+                    strWc = wc.toUnit(Unit.kip).ToString();
+                    strWs = ws.toUnit(Unit.kip).ToString();
+                    strXi = xi.toUnit(Unit.ft).ToString();
+                    strXc = xc.toUnit(Unit.ft).ToString();
+                    strMrw = mrw.toUnit(Unit.kipft).ToString();
+                    strfa = fa.toUnit(Unit.ksi).ToString();
+                    strFc = fc.toUnit(Unit.ksi).ToString();
                     
                     for (int i = 0; i < mnlayers; i++)
                         strOut += "  Strake " + i.ToString() + " = " + t_shell_nom[i].toUnit(Unit.@in).ToString() + "\r\n";
 
-                    strTX5 = mLannulus.toUnit(Unit.ft).ToString();
-                    strTX6 = t_bott_nom.toUnit(Unit.@in).ToString();
-                    strTX7 = t_ann_nom.toUnit(Unit.@in).ToString();
+                    strLannulus = mLannulus.toUnit(Unit.ft).ToString();
+                    strTbottom = t_bott_nom.toUnit(Unit.@in).ToString();
+                    strTannulus = t_ann_nom.toUnit(Unit.@in).ToString();
                     
                 }
 
                 String strOut2 = "";
 
-                strOut2 += "\r\n  Bottom Plates\r\n  Nominal bottom plates = " + strTX6 + "\r\n  Bottom annulus, nominal thickness = " + strTX7 + "\r\n  Bottom annulus, width = " + strTX5 + "\r\n\r\n";
+                strOut2 += "\r\n  Bottom Plates\r\n  Nominal bottom plates = " + strTbottom + "\r\n  Bottom annulus, nominal thickness = " + strTannulus + "\r\n  Bottom annulus, width = " + strLannulus + "\r\n\r\n";
 
                 
 
-                string strOut3 = "\r\nSEISMIC DESIGN INFO\r\nWeight of tank content = " + strTY + "\r\nEffective impulsive weight = " + strTXc + "\r\nEffective convective weight = " + strTXs + "\r\nWeight of tank shell = " + strTXx + "\r\nCenter of action for effective \r\n   impulsive weight = " + strTXy + "\r\nCenter of action for effective \r\n   convective weight = " + strTXz + "\r\nImpulsive response modification factor, Rwi = " + Util.r2str(mRwi,2) + "\r\nConvective response modification factor, Rwc = " + Util.r2str(mRwc,2) + "\r\nMapped maximum considered earthquake (MCE) spectral response accelerations (SRA)\r\n   at short periods, Ss = " + Util.r2str(mSs,3) + "g\r\nMapped MCE SRA \r\n   at zero seconds, S0 = " + Util.r2str(mSo,3) + "g\r\nMapped MCE SRA \r\n   at 1 second, S1 = " + Util.r2str(mS1,3) + "g\r\nAcceleration based site coef, Fa = " + Util.r2str(mFa,3) + "\r\nAcceleration based site coef, Fv = " + Util.r2str(mFv,3) + "\r\nConvective sloshing period, Tc (s) = " + Util.r2str(mTc,3) + "\r\n  Ts (s) = " + Util.r2str(mTs,3) + "\r\n  Ks = " + Util.r2str(mKs,3) + "\r\n  TL (s) = " + Util.r2str(mTL,3) + "\r\nImpulsive spectral acceleration \r\n   parameter Ai = " + Util.r2str(mAi,3) + "g\r\nConvective spectral acceleration \r\n   parameter Ac = " + Util.r2str(mAc,3) + "g\r\nVertical acceleration \r\n   parameter Av = " + Util.r2str(mAv,3) + "g\r\nRing wall moment, Mrw = " + strTX2 + "\r\nMaximum shell compression stress = " + strTX3 + "\r\nAllowable shell compression stress = " + strTX4 + "\r\n";
+                string strOut3 = "\r\nSEISMIC DESIGN INFO\r\nWeight of tank content = " + strWp + "\r\nEffective impulsive weight = " + strWi + "\r\nEffective convective weight = " + strWc + "\r\nWeight of tank shell = " + strWs + "\r\nCenter of action for effective \r\n   impulsive weight = " + strXi + "\r\nCenter of action for effective \r\n   convective weight = " + strXc + "\r\nImpulsive response modification factor, Rwi = " + Util.r2str(mRwi,2) + "\r\nConvective response modification factor, Rwc = " + Util.r2str(mRwc,2) + "\r\nMapped maximum considered earthquake (MCE) spectral response accelerations (SRA)\r\n   at short periods, Ss = " + Util.r2str(mSs,3) + "g\r\nMapped MCE SRA \r\n   at zero seconds, S0 = " + Util.r2str(mSo,3) + "g\r\nMapped MCE SRA \r\n   at 1 second, S1 = " + Util.r2str(mS1,3) + "g\r\nAcceleration based site coef, Fa = " + Util.r2str(mFa,3) + "\r\nAcceleration based site coef, Fv = " + Util.r2str(mFv,3) + "\r\nConvective sloshing period, Tc (s) = " + Util.r2str(mTc,3) + "\r\n  Ts (s) = " + Util.r2str(mTs,3) + "\r\n  Ks = " + Util.r2str(mKs,3) + "\r\n  TL (s) = " + Util.r2str(mTL,3) + "\r\nImpulsive spectral acceleration \r\n   parameter Ai = " + Util.r2str(mAi,3) + "g\r\nConvective spectral acceleration \r\n   parameter Ac = " + Util.r2str(mAc,3) + "g\r\nVertical acceleration \r\n   parameter Av = " + Util.r2str(mAv,3) + "g\r\nRing wall moment, Mrw = " + strMrw + "\r\nMaximum shell compression stress = " + strfa + "\r\nAllowable shell compression stress = " + strFc + "\r\n";
 
 
 
@@ -557,7 +557,7 @@ namespace apitankmain
                             
                
 
-                string strOut4 = "Resisting force of annulus, Wa = " + strTX + "\r\nAnchorage ratio, J = " + Util.r2str(mJ,3) + "; ";
+                string strOut4 = "Resisting force of annulus, Wa = " + strWa + "\r\nAnchorage ratio, J = " + Util.r2str(mJ,3) + "; ";
 
                 if (!mIsSelfAnchored)
                 {
