@@ -76,8 +76,7 @@ namespace apitankmain
         {
             get {
 
-                var wa_nominal = ta_nominal.v;
-                var tsFinal = wa_nominal - mCA;
+                var tsFinal = ta_nominal.v - mCA;
 
                 double wa1 = 201.1 * mHt * mGe * mDt;
                 double wa2 = 99 * tsFinal * Math.Sqrt(mfy * mGe * mHt);
@@ -90,9 +89,6 @@ namespace apitankmain
         { 
           get {
                 List<double> mstrake = new List<double>();
-                List<double> twi = new List<double>();
-                mstrake.Clear();
-                twi.Clear();
                 double ws = 0;
                 for (int i = 0; i < mnlayers; i++)
                     mstrake.Add(mstrakeht);
@@ -110,8 +106,6 @@ namespace apitankmain
             get {
                 List<double> mstrake = new List<double>();
                 List<double> xbar_i = new List<double>();
-                mstrake.Clear();
-                xbar_i.Clear();
                 double ws = 0, sum_wixbari = 0;
                 double tsFinal;
                 for (int i = 0; i < mnlayers; i++)
@@ -165,13 +159,12 @@ namespace apitankmain
             mZ = Z;
             mCA = CA;
 
-            double Zval = mZ;
-            mSs = 2.5 * Zval;
-            mS1 = 1.25 * Zval;
+            mSs = 2.5 * mZ;
+            mS1 = 1.25 * mZ;
 
             mFa = GetFa(mSs);
             mFv = GetFv(mS1);
-            mSo = Zval;
+            mSo = mZ;
             mSds = mQ * mFa * mSs;
             mSd1 = mQ * mFv * mS1;
 
@@ -207,8 +200,8 @@ namespace apitankmain
             double Hliq;
             double t_1ft;
             double mAllowablefb, mAllowablefbt;
-            mAllowablefb = Math.Min(0.6666666666666666 * mfy, 0.4 * mfu);
-            mAllowablefbt = Math.Min(0.75 * mfy, 0.42857142857142855 * mfu);
+            mAllowablefb = Math.Min(2.0 / 3.0 * mfy, 0.4 * mfu);
+            mAllowablefbt = Math.Min(0.75 * mfy, 3.0 / 7.0 * mfu);
             mts_nom.Clear();
             for (int i = 0; i < mnlayers; i++)
             {
@@ -329,9 +322,6 @@ namespace apitankmain
             mXc = mHt * (1 - (Math.Cosh(3.67 / DbyH) - 1) / (3.67 / DbyH * Math.Sinh(3.67 / DbyH)));
 
 
-            var Xs_tmp = Xs;
-            var Wf = mWr;
-            var Hf = mHt;
             
             double AiTemp1 = Math.Max(0.007, mSds * mI / mRwi);
             double AiTemp2 = Math.Max(AiTemp1, 0.5*mS1 * mI / mRwi);
@@ -349,19 +339,18 @@ namespace apitankmain
             mKs = 0.578 / Math.Sqrt(Math.Tanh(3.68*mHt / mDt));
             mTc = 1.8 * mKs * Math.Sqrt(mDt);
             mTs = mFv * mS1 / (mFa * mSs);
-            double Tc = mTc;
             
             mTL = 4.0;
 
             double Ke = 1.5;
 
             double tAc;
-            if (Tc > mTL)
+            if (mTc > mTL)
             {
-                tAc = Ke * mSd1 * mTL / (Tc * Tc) * mI / mRwc;
+                tAc = Ke * mSd1 * mTL / (mTc * mTc) * mI / mRwc;
             } else
             {
-                tAc = Ke * mSd1 / Tc * mI / mRwc;
+                tAc = Ke * mSd1 / mTc * mI / mRwc;
             }
             
 
@@ -369,19 +358,18 @@ namespace apitankmain
 
             double tMrw, tVrw;
 
-            tMrw = (Math.Sqrt(Math.Pow(mAi * (mWi * mXi + mWs * Xs_tmp + Wf * Hf), 2) + Math.Pow(mAc * (mWc * mXc), 2)));
+            tMrw = (Math.Sqrt(Math.Pow(mAi * (mWi * mXi + mWs * Xs + mWr * mHt), 2) + Math.Pow(mAc * (mWc * mXc), 2)));
 
-            tVrw = Math.Sqrt(Math.Pow(mAi * (mWi + mWs + Wf), 2) + Math.Pow(mAc * mWc, 2));
+            tVrw = Math.Sqrt(Math.Pow(mAi * (mWi + mWs + mWr), 2) + Math.Pow(mAc * mWc, 2));
             return new double[] { tMrw, tVrw };
         }
         double[] GetMrwVrw()
         {
             var tMrwVrwSelfAnchored = GetMrwVrwForRwi(3.5);
             var tMrwVrwAnchored = GetMrwVrwForRwi(4.0);
-            var D = mDt;
-            double ws = ((mWs + mWr) / (Math.PI * D) * (1 - mAv * 0.4));
-            double jSelfAnchored = tMrwVrwSelfAnchored[0] / (Math.Pow(D, 2) * (ws + mWa) );
-            double jAnchored = tMrwVrwAnchored[0] / (Math.Pow(D, 2) * (ws + mWa) );
+            double ws = ((mWs + mWr) / (Math.PI * mDt) * (1 - mAv * 0.4));
+            double jSelfAnchored = tMrwVrwSelfAnchored[0] / (Math.Pow(mDt, 2) * (ws + mWa) );
+            double jAnchored = tMrwVrwAnchored[0] / (Math.Pow(mDt, 2) * (ws + mWa) );
 
             if (jSelfAnchored > 1.54)
             {
@@ -401,28 +389,16 @@ namespace apitankmain
 
         double[] GetShellCompressionStresses()
         {
-            var tMrwVrw = GetMrwVrw();
-            var J = mJ;
-            var tMrw = tMrwVrw[0];
+            mMrw = GetMrwVrw()[0];
 
-            mMrw = tMrw;
+            var tWt = ((mWs + mWr) / (Math.PI * mDt));
 
-
-            var tWs = mWs;
-            var tD = mDt;
-            var tWr = mWr;
-
-            var tAv = mAv;
-            var tWa = mWa;
-
-            var tWt = ((tWs + tWr) / (Math.PI * tD));
-
-            var tVsEqn = tWt * (1 + 0.4 * tAv) + 1.273 * tMrw / Math.Pow(tD, 2);
+            var tVsEqn = tWt * (1 + 0.4 * mAv) + 1.273 * mMrw / Math.Pow(mDt, 2);
 
             var tts = mts_nom[0] - mCA;
             double fa;
 
-            if (J < 0.785 || J > 1.54)
+            if (mJ < 0.785 || mJ > 1.54)
             {
 
 
@@ -431,15 +407,15 @@ namespace apitankmain
             }
             else
             {
-                fa = (((tWt * (1 + 0.4 * mAv) + tWa) / (0.607 - 0.18667 * Math.Pow(J, 2.3)) - tWa) / (1000 * tts));
+                fa = (((tWt * (1 + 0.4 * mAv) + mWa) / (0.607 - 0.18667 * Math.Pow(mJ, 2.3)) - mWa) / (1000 * tts));
             }
             double Fc;
-            if (mGs * mHt * Math.Pow(tD, 2) / Math.Pow(tts, 2) < 44)
+            if (mGs * mHt * Math.Pow(mDt, 2) / Math.Pow(tts, 2) < 44)
             {
-                Fc = Math.Min(0.5 * mfy, (83 / 2.5) * tts / tD + 7.5 * Math.Sqrt(mGs * mHt));
+                Fc = Math.Min(0.5 * mfy, (83 / 2.5) * tts / mDt + 7.5 * Math.Sqrt(mGs * mHt));
             } else
             {
-                Fc = 83 * tts / tD;
+                Fc = 83 * tts / mDt;
             }
             return new double[] { fa, Fc };
         }
@@ -464,8 +440,7 @@ namespace apitankmain
                 {
                     for (int i = 0; i < mnlayers; i++)
                     {
-                        var tsn = mts_nom[i] + 0.1;
-                        mts_nom[i] = tsn;
+                        mts_nom[i] += 0.1;
                     }
 
                     tcompStresses = GetShellCompressionStresses();
