@@ -116,7 +116,7 @@ namespace apitankmain
                     Android.Support.V7.App.AlertDialog.Builder builder = new Android.Support.V7.App.AlertDialog.Builder(this, Resource.Style.AlertDialogStyle);
                     builder.SetTitle(GetString(Resource.String.about_author_label));
                     builder.SetMessage(GetString(Resource.String.about_author_msg));
-                    builder.SetPositiveButton(GetString(Resource.String.about_author_positivebutton), (s, e5) =>
+                    builder.SetPositiveButton(GetString(Resource.String.about_author_positivebutton), (s, e) =>
                     {
                         Console.WriteLine("Yes");
                     });
@@ -135,14 +135,14 @@ namespace apitankmain
                         {
                             StartActivity(Android.Content.Intent.CreateChooser(i, "Select App"));
                         }
-                        catch (Exception e25) { Util.LogInfo(tag, "exception == " + e25.ToString()); }
+                        catch (Exception e) { Util.LogInfo(tag, "exception == " + e.ToString()); }
                     }
                     else
                     {
                         Android.Support.V7.App.AlertDialog.Builder save_rpt_warning = new Android.Support.V7.App.AlertDialog.Builder(this, Resource.Style.AlertDialogStyle);
                         save_rpt_warning.SetTitle(GetString(Resource.String.about_author_label));
                         save_rpt_warning.SetMessage(GetString(Resource.String.save_project_file_warning_msg));
-                        save_rpt_warning.SetPositiveButton(GetString(Resource.String.about_author_positivebutton), (s, e6) =>
+                        save_rpt_warning.SetPositiveButton(GetString(Resource.String.about_author_positivebutton), (s, e) =>
                         {
                             Console.WriteLine("Yes");
                         });

@@ -30,29 +30,29 @@ namespace apitankmain
                     case Unit.mm:
                         return mValue;
                     case Unit.@in:
-                        return mValue * (double)25.4;
+                        return mValue * 25.4;
                     case Unit.m:
-                        return mValue * (double)1000.0;
+                        return mValue * 1000.0;
                     case Unit.ft:
-                        return mValue * (double)304.8;
+                        return mValue * 304.8;
                     case Unit.N:
                         return mValue;
                     case Unit.kN:
-                        return mValue * (double)1000.0;
+                        return mValue * 1000.0;
                     case Unit.lbf:
-                        return mValue * (double)4.4482216152605;
+                        return mValue * 4.4482216152605;
                     case Unit.kip:
-                        return mValue * (double)4.4482216152605 * (double)1000.0;
+                        return mValue * 4.4482216152605 * 1000.0;
                     case Unit.MPa:
                         return mValue;
                     case Unit.ksi:
-                        return mValue * (double)6.894757293168361;
+                        return mValue * 6.894757293168361;
                     case Unit.Nm:
-                        return mValue * (double)1000;
+                        return mValue * 1000;
                     case Unit.kNm:
-                        return mValue * (double)1000 * (double)1000;
+                        return mValue * 1000 * 1000;
                     case Unit.kipft:
-                        return mValue * (double)1.35581794833140030 * (double)1000 * (double)1000;
+                        return mValue * 1.35581794833140030 * 1000 * 1000;
                     case Unit.mm2:
                         return mValue;
                     case Unit.in2:

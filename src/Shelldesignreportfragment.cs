@@ -29,7 +29,7 @@ namespace apitankmain
         {
             mview = inflater.Inflate(Resource.Layout.shelldesignreport, container, false);
             //smartbanner
-            var bannerheight = (int)Util.SmartBannerHtnPixel((Android.Content.Context)this.Activity) ;
+            var bannerheight = (int)Util.SmartBannerHtnPixel(this.Activity) ;
             mview.FindViewById<View>(Resource.Id.bannerview).LayoutParameters.Height = bannerheight;
 
             return mview;
@@ -50,7 +50,7 @@ namespace apitankmain
         //save report to internal
         public void saveReport(String s)
         {
-            InternalFile.saveReport((Android.Content.Context)this.Activity, this.GetString(Resource.String.designFile), s);
+            InternalFile.saveReport(this.Activity, this.GetString(Resource.String.designFile), s);
         }//saveReport
     }//Shelldesignreportfragment
 }//namespace

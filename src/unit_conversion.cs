@@ -73,7 +73,7 @@ namespace apitankmain
         //round off
         public static string r2str(double Rval, int Rpl)
         {
-            double p = Math.Pow(10, Rpl * 1.0);
+            double p = Math.Pow(10, Rpl);
             string s = ((long)Math.Round(Rval * p) / (p)).ToString();
             return (s);
         }//round off
@@ -89,18 +89,18 @@ namespace apitankmain
             int dHeightPixels = metrics.HeightPixels;
             int dWidthPixels = metrics.WidthPixels;
             float bannerheight;
-            if (dHeightPixels > (dpDivider * (float)720))
+            if (dHeightPixels > (dpDivider * 720))
             {
                 //18:9 TallDevice
-                bannerheight = dpDivider * (float)90;
-            } else if (dHeightPixels <= (dpDivider * (float)400))
+                bannerheight = dpDivider * 90;
+            } else if (dHeightPixels <= (dpDivider * 400))
             {
                 // MobileBanner
-                bannerheight = dpDivider * (float)32;
+                bannerheight = dpDivider * 32;
             } else
             {
                 //LongBanner
-                bannerheight = dpDivider * (float)50;
+                bannerheight = dpDivider * 50;
             }
             return bannerheight;
         }//SmartBannerHtnPixel
@@ -120,19 +120,19 @@ namespace apitankmain
                 {
                     file.CreateNewFile();
                 }
-                byte[] notificationByte = System.Text.Encoding.UTF8.GetBytes(report);
+                byte[] reportBytes = System.Text.Encoding.UTF8.GetBytes(report);
                 Java.IO.FileOutputStream stream = new Java.IO.FileOutputStream(file);
                 // WRITE THE BYTES.
-                foreach (byte xin in notificationByte)
+                foreach (byte reportByte in reportBytes)
                 {
-                    stream.Write(xin);
+                    stream.Write(reportByte);
                 }
 
                 // CLOSE THE FILE.
                 stream.Close();
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
         }//save report
@@ -147,7 +147,7 @@ namespace apitankmain
                 var uri = Android.Support.V4.Content.FileProvider.GetUriForFile(_ctx, "com.apitankmain.fileprovider", file);
                 return uri;
             }
-            catch(Java.Lang.IllegalArgumentException ex)
+            catch(Java.Lang.IllegalArgumentException)
             {
                 Util.LogInfo(tag, "The selected file can't be shared: " + file);
                 return null;
